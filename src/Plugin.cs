@@ -343,12 +343,12 @@ namespace TodayWeFeast
                 // item's score but never lower it.
                 score += playerEdible.FoodPoints;
 
-                // Guard-outpost and trade squads both use the trader value. Any other mission,
-                // including None when there is no squad, falls back to the nomad value.
+                // Guard-outpost (toll) squads use the toll value and trade squads the trader value.
+                // Any other mission, including None when there is no squad, falls back to the nomad value.
                 Dictionary<ScavengerAbstractAI.ScavengerSquad.MissionID, int> routinetable
                  = new Dictionary<ScavengerAbstractAI.ScavengerSquad.MissionID, int>
                     {
-                        { ScavengerAbstractAI.ScavengerSquad.MissionID.GuardOutpost, TodayWeFeastOptions.scav_trader_food_value?.Value ?? 3 },
+                        { ScavengerAbstractAI.ScavengerSquad.MissionID.GuardOutpost, TodayWeFeastOptions.scav_toll_food_value?.Value ?? 3 },
                         { ScavengerAbstractAI.ScavengerSquad.MissionID.Trade, TodayWeFeastOptions.scav_trader_food_value?.Value ?? 3 },
                     };
                 var routine = (self.scavenger?.abstractCreature?.abstractAI as ScavengerAbstractAI)?.squad?.missionType ?? ScavengerAbstractAI.ScavengerSquad.MissionID.None;
