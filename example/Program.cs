@@ -3,9 +3,10 @@ using System;
 using System.Collections.Generic;
 using TodayWeFeast;
 
+new TodayWeFeastPlugin().OnEnable();
+// The game sets MSC and the active mods when it loads them, after the loader enabled the plug-ins.
 ModManager.MSC = true;
 ModManager.ActiveMods.Add(new ModManager.Mod { id = "sampleauthor.bellyplus" });
-new TodayWeFeastPlugin().OnEnable();
 new RainWorld().OnModsInit();
 
 OptionInterface page = MachineConnector.GetRegisteredOI(TodayWeFeastPlugin.PLUGIN_GUID);

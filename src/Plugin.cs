@@ -29,13 +29,14 @@ namespace TodayWeFeast
             LizardHooks.hook(this);
             CicadaHooks.hook(this);
             ScavengerHooks.hook(this);
-            // Yeek exists only with MoreSlugcats, so its hook is added only when MSC is active.
-            if (ModManager.MSC) YeekHooks.hook(this);
             On.RainWorld.OnModsInit += (orig, self) =>
             {
                 orig(self);
                 try
                 {
+                    // Yeek exists only with MoreSlugcats, so its hook is added, once, only when MSC
+                    // is active. MSC is set only once the game has loaded its mods, not yet in OnEnable.
+                    if (ModManager.MSC && YeekHooks.plugin == null) YeekHooks.hook(this);
                     // Checked after orig so that ActiveMods is filled in. It decides whether
                     // TrySwallow calls into RotundWorld.
                     _rotundworldenabled = ModManager.ActiveMods.FindAll(x => x.id == "sampleauthor.bellyplus").Any();

@@ -14,11 +14,12 @@ namespace TodayWeFeast.Tests
 
         static Host()
         {
-            ModManager.MSC = true;
             TextWriter console = Console.Out;
             var log = new StringWriter();
             Console.SetOut(log);
             new TodayWeFeastPlugin().OnEnable();
+            // As in the game, MSC is set when the mods are loaded, after the loader enabled the plug-in.
+            ModManager.MSC = true;
             ModsInit(bellyplus: true);
             Console.SetOut(console);
             EnableLog = log.ToString();
