@@ -235,7 +235,6 @@ namespace TodayWeFeast
                     PhysicalObject food = (self.animation as EatFoodAnimation)?.food;
                     if (food is not null)
                     {
-                        Vector2 nextPos = self.bodyChunks[1].pos;
                         Creature.Grasp grasp = self.grasps[0];
                         if (TodayWeFeastOptions.scav_eat_food?.Value ?? true)
                             if (grasp.TrytakeBite())
