@@ -447,8 +447,7 @@ namespace TodayWeFeast
                 public override void Update()
                 {
                     base.Update();
-                    bool grasped = scavenger.grasps[0] != null;
-                    if (grasped)
+                    if (scavenger.grasps[0] != null)
                     {
                         // Keeps looking at hand 0's position. If there is no ScavengerGraphics,
                         // the previous point is kept.
