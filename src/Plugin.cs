@@ -554,12 +554,12 @@ namespace TodayWeFeast
         public static void TrySwallow(this Creature.Grasp grasp)
         {
             PhysicalObject item = grasp.grabbed;
-            if (item is IPlayerEdible)
-                if ((item as IPlayerEdible)?.Edible ?? false)
+            if (item is IPlayerEdible food)
+                if (food.Edible)
                 {
                     // Food points are read before Destroy, so the rotund call still gets the
                     // item's value.
-                    int foodpoints = (grasp.grabbed as IPlayerEdible)?.FoodPoints ?? 0;
+                    int foodpoints = food.FoodPoints;
                     Creature creature = grasp.grabber;
                     if (item is Mushroom)
                     {
