@@ -149,7 +149,7 @@ namespace TodayWeFeast
             };
             opTab.AddItems(
                 header,
-                new OpLabel(new Vector2(200, 545), new Vector2(200, 15), "version 0.1.4", bigText: false) { },
+                new OpLabel(new Vector2(200, 545), new Vector2(200, 15), "version " + TodayWeFeastPlugin.PLUGIN_VERSION, bigText: false) { },
 
                 new OpLabel(0, 450, "Scavengers eat:") { },
                 new OpCheckBox(scav_eat_food, 200, 450) { description = scav_eat_food?.info?.description,},
